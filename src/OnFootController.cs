@@ -57,6 +57,9 @@ public class OnFootController : MonoBehaviour
     [SerializeField]
     OnFoot_M6_Land onFootLand;
 
+    [SerializeField]
+    OnFoot_M2_FootIKPlacement onFootIKPlacement;
+
     #endregion
 
     //We use these to update the on-foot and vehicle states when this controller is switched off or on
@@ -94,6 +97,13 @@ public class OnFootController : MonoBehaviour
         onFootGroundCheckAndGravity.CheckIfPlayerCapsuleColliderIsStuckOnEdgeThenUnstuckingHim(onFootFall.isFalling);
 
         onFootNormalMovement.OnlyStandupFromCrouchWhenHaveEnoughSpaceAbovePlayer(ref input_IsCrouching);
+
+        onFootIKPlacement.FixedUpdateMethod_IKFeetGrounding(characterAnimator, onFootGroundCheckAndGravity.groundCheckingLayers);
+    }
+
+    void OnAnimatorIK(int layerIndex)
+    {
+        onFootIKPlacement.OnAnimatorIK_IKFeetGrounding(characterAnimator, onFootGroundCheckAndGravity.groundAngle);
     }
 
     /// <summary>

@@ -107,8 +107,7 @@ public class OnFoot_M2_FootIKPlacement : MonoBehaviour
 
             // Rotation of the ground's surface applied to the character's rotation
             Quaternion tempRot = Quaternion.FromToRotation(Vector3.up, hit.normal) * transform.rotation;
-            Debug.Log("temp rot: " + tempRot);
-            Debug.Log("original rot: " + footIKRotation);
+            footIKRotation = tempRot;
         }
         else
         {
