@@ -129,3 +129,15 @@ public class StatesTracking : MonoBehaviour
     public ActionStates getPreviousActionState() { return previousActionState; }
     public WeaponStates getPreviousWeaponState() { return previousWeaponState; }
 }
+
+public enum GameStates { RESUMED, PAUSED, IN_SLOWMOTION }
+
+public enum GeneralStates { WEAPON_WHEEL_OPENED }
+
+public enum OnFootStates { IDLE, CROUCHING_IDLE, WALKING, RUNNING, SPRINTING, CROUCHING, JUMPING, FALLING, LANDING, ON_VEHICLE }
+
+public enum VehicleStates { OFF_VEHICLE }
+
+public enum ActionStates { NONE, AIMING }
+
+public enum WeaponStates { UNARMED, PRIMARY_WEAPON, SECONDARY_WEAPON, EXPLOSIVE }

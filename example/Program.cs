@@ -1,0 +1,6 @@
+using System;
+
+public static class Program
+{
+    public static void Main() => Session.Run(Console.In, Console.Out);
+}
