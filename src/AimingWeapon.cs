@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Sets the AIMING action state while the right mouse button is held and aiming is not blocked.
+/// Sets the AIMING action state while the Aim key is held and aiming is not blocked.
 /// </summary>
 public class AimingWeapon : MonoBehaviour
 {
@@ -19,8 +19,7 @@ public class AimingWeapon : MonoBehaviour
         float angle = 180 - Camera.main.transform.eulerAngles.x;
         anim.SetFloat("AimAngle", angle, 0.5f, Time.deltaTime);
 
-        // This reads the mouse button directly, not a rebindable key through CustomInputSystem.
-        if (Input.GetKey(KeyCode.Mouse1) && !isAimBlocked)
+        if (CustomInputSystem.singleton.GetKey("Aim") && !isAimBlocked)
         {
             StatesTracking.singleton.SetActionState(ActionStates.AIMING);
         }

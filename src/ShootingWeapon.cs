@@ -18,13 +18,13 @@ public class ShootingWeapon : MonoBehaviour
     void Update()
     {
         //Checking for the override keys before firing so that if we are pressing both then we stay out of shooting mode
-        if (Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.Space))
+        if (CustomInputSystem.singleton.GetKey("Sprint") || CustomInputSystem.singleton.GetKey("Jump"))
         {
             StatesTracking.singleton.isInShootingMeleeMode = false;
 
             timeLeft = 0;
         }
-        else if (Input.GetKey(KeyCode.Mouse0))
+        else if (CustomInputSystem.singleton.GetKey("MeleeShoot"))
         {
             StatesTracking.singleton.isInShootingMeleeMode = true;
 
