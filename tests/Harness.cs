@@ -12,6 +12,7 @@ public class Run
 {
     readonly StringWriter output = new StringWriter();
     readonly Session session;
+    List<string> last = new List<string>();
 
     public static string PrefsFile { get; } = Path.Combine(Path.GetTempPath(), "playerprefs-" + Guid.NewGuid() + ".txt");
 
@@ -20,6 +21,7 @@ public class Run
     {
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", PrefsFile);
         if (!keepSettings) File.Delete(PrefsFile);
+        PauseMenu.GameIsPaused = false;   // a static, which only a new process would clear
         session = Session.Start(output);
     }
 
@@ -28,17 +30,21 @@ public class Run
     {
         output.GetStringBuilder().Clear();
         foreach (string c in commands) session.Execute(c);
-        return output.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(l => l.TrimEnd('\r')).ToList();
+        last = output.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(l => l.TrimEnd('\r')).ToList();
+        return new List<string>(last);
     }
 
-    /// <summary>The value of name= in the last status line, or in print's output.</summary>
+    /// <summary>The value of name= in the last status line or print line of the commands' output (with none, of the last output).</summary>
     public string Value(string name, params string[] commands)
     {
-        List<string> lines = Do(commands);
+        List<string> lines = commands.Length > 0 ? Do(commands) : last;
         lines.Reverse();
         foreach (string line in lines)
+        {
+            if (line.StartsWith(name + "=") && !line.StartsWith("frame=")) return line.Substring(name.Length + 1);
             foreach (string field in line.Split(' '))
                 if (field.StartsWith(name + "=")) return field.Substring(name.Length + 1);
+        }
         throw new Exception("no " + name + " in:\n" + string.Join("\n", lines));
     }
 
@@ -46,6 +52,19 @@ public class Run
 
     public float Number(string name, params string[] commands) =>
         float.Parse(Value(name, commands), System.Globalization.CultureInfo.InvariantCulture);
+
+    /// <summary>Presses keys for one frame and releases them for one, with the others held throughout.</summary>
+    public List<string> Press(string keys, string alsoHeld = "") =>
+        Do($"hold {alsoHeld} {keys}", "frames 1", $"hold {alsoHeld}", "frames 1");
+
+    /// <summary>The player's position after the commands.</summary>
+    public Vector3 Pos(params string[] commands)
+    {
+        float[] p = Value("pos", commands).Split(',').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+        return new Vector3(p[0], p[1], p[2]);
+    }
+
+    public static GameObject Player => Engine.AllObjects.First(g => g.name == "Player");
 
     /// <summary>From the menu into Level 1.</summary>
     public Run Play()
