@@ -37,7 +37,7 @@ public class Run
     /// <summary>The value of name= in the last status line or print line of the commands' output (with none, of the last output).</summary>
     public string Value(string name, params string[] commands)
     {
-        List<string> lines = commands.Length > 0 ? Do(commands) : last;
+        List<string> lines = commands.Length > 0 ? Do(commands) : new List<string>(last);
         lines.Reverse();
         foreach (string line in lines)
         {

@@ -209,7 +209,9 @@ public class OnFootTests
     public void TheFeetIKGoalsFollowTheGroundDownFromThePlatformToTheFloor()
     {
         Run run = Level1();
-        float[] onPlatform = Feet(run.Value("feetIK", "frames 30", "print"));
+        float[] onPlatform = Feet(run.Value("feetIK", "frames 60", "print"));
+        // The bones stand at 5.05; the IK goals are lifted toward the ground that the feet's rays hit.
+        Assert.True(onPlatform[0] > 5.1f && onPlatform[1] > 5.1f);
         run.Do("hold W", "frames 90", "hold", "frames 120");
         float[] onFloor = Feet(run.Print("feetIK"));
         Assert.InRange(onPlatform[0] - onFloor[0], 4.7f, 5.3f);
