@@ -7,11 +7,10 @@ namespace UnityEngine
     public enum KeyCode
     {
         None = 0,
-        Backspace, Tab, Return, Escape, Space,
+        Tab, Escape, Space,
         Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
         A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow, DownArrow, RightArrow, LeftArrow,
-        RightShift, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
+        RightShift, LeftShift, RightControl, LeftControl,
         Mouse0, Mouse1, Mouse2, Mouse3, Mouse4, Mouse5, Mouse6,
     }
 

@@ -44,7 +44,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
         public Transform transform { get; }
-        public GameObject gameObject => this;
 
         public GameObject(string name = "GameObject")
         {
@@ -237,8 +236,6 @@ namespace UnityEngine
         public static float deltaTime;
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
-        /// <summary>Scaled seconds since the run began.</summary>
-        public static float time => (float)Engine.scaledTime;
     }
 
     public static class Screen

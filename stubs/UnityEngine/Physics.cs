@@ -20,8 +20,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point, normal;
-        public float distance;
-        public Collider collider;
     }
 
     public class Collider : Component
@@ -102,7 +100,7 @@ namespace UnityEngine
                 {
                     best = distance;
                     found = true;
-                    hit = new RaycastHit { point = origin + dir * distance, normal = normal, distance = distance, collider = box };
+                    hit = new RaycastHit { point = origin + dir * distance, normal = normal };
                 }
             }
             return found;
