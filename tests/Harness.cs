@@ -30,6 +30,7 @@ public class Run
     {
         output.GetStringBuilder().Clear();
         foreach (string c in commands) session.Execute(c);
+        Assert.True(Engine.ErrorCount == 0, "a script threw; see the log");
         last = output.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(l => l.TrimEnd('\r')).ToList();
         return new List<string>(last);
     }
