@@ -137,21 +137,15 @@ public class ActionTests
     [Fact]
     public void TheCameraOffsetEasesTowardTheTargetOfEachState()
     {
-        Assert.InRange(Offset(Level1().Value("cameraOffset", "hold W", "frames 40", "print")).z, -0.5f, -0.2f);
-        Assert.InRange(Offset(Level1().Value("cameraOffset", "hold W LeftShift", "frames 40", "print")).z, -1f, -0.5f);
+        Assert.InRange(Run.Vector(Level1().Value("cameraOffset", "hold W", "frames 40", "print")).z, -0.5f, -0.2f);
+        Assert.InRange(Run.Vector(Level1().Value("cameraOffset", "hold W LeftShift", "frames 40", "print")).z, -1f, -0.5f);
         Run run = Level1();
         run.Press("C");
-        Assert.InRange(Offset(run.Value("cameraOffset", "frames 60", "print")).z, 0.3f, 0.5f);
-        Vector3 aiming = Offset(Level1().Value("cameraOffset", "hold Mouse1", "frames 60", "print"));
+        Assert.InRange(Run.Vector(run.Value("cameraOffset", "frames 60", "print")).z, 0.3f, 0.5f);
+        Vector3 aiming = Run.Vector(Level1().Value("cameraOffset", "hold Mouse1", "frames 60", "print"));
         Assert.InRange(aiming.x, 0.7f, 0.75f);
         Assert.InRange(aiming.y, -0.25f, -0.23f);
         Assert.InRange(aiming.z, 2.1f, 2.25f);
-    }
-
-    static Vector3 Offset(string value)
-    {
-        float[] p = System.Array.ConvertAll(value.Split(','), v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture));
-        return new Vector3(p[0], p[1], p[2]);
     }
 
     [Fact]

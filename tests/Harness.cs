@@ -61,7 +61,13 @@ public class Run
     /// <summary>The player's position after the commands.</summary>
     public Vector3 Pos(params string[] commands)
     {
-        float[] p = Value("pos", commands).Split(',').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+        return Vector(Value("pos", commands));
+    }
+
+    /// <summary>An "x,y,z" value as printed.</summary>
+    public static Vector3 Vector(string value)
+    {
+        float[] p = value.Split(',').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
         return new Vector3(p[0], p[1], p[2]);
     }
 

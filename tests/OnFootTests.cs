@@ -219,7 +219,7 @@ public class OnFootTests
     }
 
     static float[] Feet(string value) =>
-        value.Split(';').Select(p => float.Parse(p.Split(',')[1], System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+        value.Split(';').Select(p => Run.Vector(p).y).ToArray();
 
     [Fact]
     public void DisablingTheOnFootControllerMarksOnVehicleAndTurnsOffTheController()

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine, not Unity itself: axis-aligned box colliders, raycasts against
 // them, and a character controller whose only collision is landing on top of a box.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -35,7 +36,15 @@ namespace UnityEngine
 
         internal Vector3 Min => transform.position + center - size / 2;
         internal Vector3 Max => transform.position + center + size / 2;
-        internal bool Solid => enabled && gameObject.activeInHierarchy && !destroyed;
+        /// <summary>The enabled boxes on active objects.</summary>
+        internal static IEnumerable<BoxCollider> Solid()
+        {
+            foreach (GameObject g in Engine.Objects)
+            {
+                BoxCollider box = g.GetComponent<BoxCollider>();
+                if (box != null && box.enabled && g.activeInHierarchy) yield return box;
+            }
+        }
     }
 
     public class CharacterController : Collider
@@ -55,10 +64,8 @@ namespace UnityEngine
             {
                 Vector3 foot = from + transform.rotation * center;
                 float bottomBefore = Bottom(from), bottomAfter = Bottom(to), landOn = float.NegativeInfinity;
-                foreach (GameObject g in Engine.Objects)
+                foreach (BoxCollider box in BoxCollider.Solid())
                 {
-                    BoxCollider box = g.GetComponent<BoxCollider>();
-                    if (box == null || !box.Solid) continue;
                     Vector3 min = box.Min, max = box.Max;
                     bool above = foot.x >= min.x && foot.x <= max.x && foot.z >= min.z && foot.z <= max.z;
                     if (above && max.y <= bottomBefore + 1e-4f && max.y > bottomAfter) landOn = Math.Max(landOn, max.y);
@@ -92,10 +99,9 @@ namespace UnityEngine
             Vector3 dir = direction.normalized;
             float best = maxDistance;
             bool found = false;
-            foreach (GameObject g in Engine.Objects)
+            foreach (BoxCollider box in BoxCollider.Solid())
             {
-                BoxCollider box = g.GetComponent<BoxCollider>();
-                if (box == null || !box.Solid || (layerMask & (1 << g.layer)) == 0) continue;
+                if ((layerMask & (1 << box.gameObject.layer)) == 0) continue;
                 if (HitBox(origin, dir, box.Min, box.Max, out float distance, out Vector3 normal) && distance <= best)
                 {
                     best = distance;
