@@ -26,8 +26,7 @@ public class TimeManager
     {
         StatesTracking.singleton.SetGameState(GameStates.PAUSED);
 
-        // fixedDeltaTime is left as it is, so pausing during slow motion keeps the slowed physics
-        // step.
+        // fixedDeltaTime is left as it is while paused; ResumeTime puts back the normal step.
         Time.timeScale = 0f;
     }
 
@@ -36,5 +35,6 @@ public class TimeManager
         StatesTracking.singleton.SetGameState(GameStates.RESUMED);
 
         Time.timeScale = 1f;
+        Time.fixedDeltaTime = Time.timeScale * 0.02f;
     }
 }

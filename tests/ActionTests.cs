@@ -157,6 +157,11 @@ public class ActionTests
         Assert.Equal("IN_SLOWMOTION", run.Value("game"));
         Assert.Equal("0.002", run.Print("fixedDeltaTime"));
         Assert.Equal("False", run.Print("cursorVisible"));
+        // Pausing and resuming ends the slowed time and its slowed physics step alike.
+        run.Press("Escape");
+        run.Do("click Resume", "frames 1");
+        Assert.Equal("1.00", run.Value("timeScale"));
+        Assert.Equal("0.020", run.Print("fixedDeltaTime"));
         run.Press("RightControl");
         Assert.Equal("1.00", run.Value("timeScale"));
         Assert.Equal("RESUMED", run.Value("game"));
