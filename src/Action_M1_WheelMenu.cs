@@ -128,9 +128,9 @@ public class Action_M1_WheelMenu : MonoBehaviour
             // Closing weaponWheelMenu.
             if (isWheelMenuOpened)
             {
-                // Closing both resets the action state and commits the highlighted item as the
-                // selection, before the wheel is hidden.
-                StatesTracking.singleton.SetActionState(ActionStates.NONE);
+                // Closing both resets the general state set on opening and commits the highlighted
+                // item as the selection, before the wheel is hidden.
+                StatesTracking.singleton.SetGeneralState(GeneralStates.NONE);
 
                 // Selecting the last highlighted item when weaponWheelMenu was able to close.
                 SelectThisItemFromWheelMenu(currentlyHighlightedMenuItem);

@@ -132,7 +132,7 @@ public class StatesTracking : MonoBehaviour
 
 public enum GameStates { RESUMED, PAUSED, IN_SLOWMOTION }
 
-public enum GeneralStates { WEAPON_WHEEL_OPENED }
+public enum GeneralStates { NONE, WEAPON_WHEEL_OPENED }
 
 public enum OnFootStates { IDLE, CROUCHING_IDLE, WALKING, RUNNING, SPRINTING, CROUCHING, JUMPING, FALLING, LANDING, ON_VEHICLE }
 

@@ -36,6 +36,7 @@ public class ActionTests
 
         run.Do("mouse 960 900", "frames 1", "hold", "frames 1");
         Assert.Equal("SECONDARY_WEAPON", run.Value("weapon"));
+        Assert.Equal("NONE", run.Value("general"));
         Assert.Equal("1.00", run.Value("timeScale"));
         Assert.Equal("RESUMED", run.Value("game"));
         Assert.Equal("False,1,1", run.Print("wheel"));
