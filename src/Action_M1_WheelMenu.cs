@@ -78,7 +78,11 @@ public class Action_M1_WheelMenu : MonoBehaviour
                 WeaponWheelData.singleton.wheelMenu.SetActive(true);
 
                 // Setting up currentlyHighlightedMenuItem and its respective images when weaponWheelMenu
-                // is opened (not selected).
+                // is opened (not selected); the highlight left from the last opening is cleared first.
+                WeaponWheelData.singleton.listOfMenuItems[currentlyHighlightedMenuItem].normalImage
+                    .gameObject.SetActive(true);
+                WeaponWheelData.singleton.listOfMenuItems[currentlyHighlightedMenuItem].higlightedImage
+                    .gameObject.SetActive(false);
                 currentlyHighlightedMenuItem = currentlySelectedMenuItem;
                 WeaponWheelData.singleton.listOfMenuItems[currentlyHighlightedMenuItem].normalImage
                     .gameObject.SetActive(false);
@@ -86,6 +90,8 @@ public class Action_M1_WheelMenu : MonoBehaviour
                     .gameObject.SetActive(true);
                 WeaponWheelData.singleton.listOfMenuItems[currentlySelectedMenuItem].selectedImage
                     .gameObject.SetActive(true);
+                WeaponWheelData.singleton.listOfMenuItems[currentlySelectedMenuItem].notSelectedImage
+                    .gameObject.SetActive(false);
 
                 isWheelMenuOpened = true;
             }
