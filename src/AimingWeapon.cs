@@ -15,8 +15,9 @@ public class AimingWeapon : MonoBehaviour
         BlockOrUnblockAimingDependingOnSituation();
         
         // Maps the camera pitch onto the AimAngle animator parameter, and the 0.5 s damping
-        // smooths changes in the blend.
-        float angle = 180 - Camera.main.transform.eulerAngles.x;
+        // smooths changes in the blend. The pitch is read as -180 to 180, so crossing the
+        // horizontal does not wrap from 0 to 360.
+        float angle = 180 - Mathf.DeltaAngle(0, Camera.main.transform.eulerAngles.x);
         anim.SetFloat("AimAngle", angle, 0.5f, Time.deltaTime);
 
         if (CustomInputSystem.singleton.GetKey("Aim") && !isAimBlocked)

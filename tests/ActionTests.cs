@@ -112,6 +112,9 @@ public class ActionTests
         Run run = Level1();
         Assert.Equal("AIMING", run.Value("action", "hold Mouse1", "frames 2"));
         Assert.InRange(run.Number("animator.AimAngle", "frames 120", "print"), 160, 165.01f);
+        // Pitching up past the horizontal moves the angle on past 180, not round to -180.
+        Camera.main.transform.eulerAngles = new Vector3(-5, 0, 0);
+        Assert.InRange(run.Number("animator.AimAngle", "frames 30", "print"), 175, 185);
 
         run = SavedThenPlay("click Aim", "hold Q", "frames 1", "hold");
         Assert.Equal("AIMING", run.Value("action", "hold Q", "frames 2"));
