@@ -4,9 +4,8 @@ public class GraphicsMenu : MonoBehaviour
 {
     private void Update()
     {
-        // No blocking check, unlike DisplayMenu; the current menu check in BackedWithoutSaving
-        // still guards.
-        if (Input.GetKeyDown(KeyCode.Escape))
+        // Skipped while MenusManager blocks Escape, as in DisplayMenu.
+        if (Input.GetKeyDown(KeyCode.Escape) && !MenusManager.singleton.EscapeKeyBlocked)
         {
             BackedWithoutSaving();
         }

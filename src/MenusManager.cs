@@ -78,8 +78,9 @@ public class MenusManager : MonoBehaviour
     {
         // Dont't allow pressing of escape key
         EscapeKeyBlocked = true;
-        // Each call starts another coroutine that keeps clearing the flag every EscapeKeyBlockTime
-        // seconds for as long as this object is alive.
+        // The coroutine from an earlier opening is stopped first, so only this opening's one
+        // clears the flag after EscapeKeyBlockTime seconds.
+        StopAllCoroutines();
         StartCoroutine(BlockGoBackByEscapeKey());
 
         // Do stuff with the other menus
@@ -259,11 +260,11 @@ public class MenusManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Never ends by itself; it stops only when the coroutine owner is disabled or destroyed.
+    /// Ends once it has cleared the flag.
     /// </summary>
     IEnumerator BlockGoBackByEscapeKey()
     {
-        while (true)
+        while (EscapeKeyBlocked)
         {
             yield return new WaitForSeconds(EscapeKeyBlockTime);
             EscapeKeyBlocked = false;
