@@ -246,10 +246,10 @@ public class OnFoot_M2_NormalMovement : MonoBehaviour
         // Updating the Current Speed of the State based on a Smoothstep function.
         if (onFootStateCurrentSpeedBeforeStartingToJump > 0 && !stopAddingForwardForce)
         {
-            // While the jump carries momentum, speed is pinned to the take-off speed, and
-            // restoring previousTargetSpeed puts back the value that was set before the jump.
+            // While the jump carries momentum, speed is pinned to the take-off speed, and the
+            // previous target is held equal to the target, so no speed change reaches the animator.
             currentSpeed = onFootStateCurrentSpeedBeforeStartingToJump;
-            UpdateTargetSpeed(previousTargetSpeed);
+            previousTargetSpeed = targetSpeed;
 
         }
         else

@@ -110,7 +110,7 @@ public class OnFoot_M4_Jump : MonoBehaviour
             {
                 jumpHeight = inPlaceJumpHeight;
             }
-            else if (StatesTracking.singleton.getCurrentOnFootState() == OnFootStates.RUNNING)
+            else if (onFootStateBeforeWeStartedJumping == OnFootStates.RUNNING)
             {
                 jumpHeight = RunMovementJumpHeight;
             }

@@ -153,6 +153,26 @@ public class OnFootTests
     }
 
     [Fact]
+    public void AMovementJumpTakesItsHeightFromTheTakeOffStateAndRollsOnLanding()
+    {
+        // Sprinting at take-off gives the sprint height, sqrt(2 * 9.81 * 2.5), though Sprint is let go before the push.
+        Run run = Level1();
+        run.Do("hold W LeftShift", "frames 30");
+        run.Press("Space", "W LeftShift");
+        run.Do("hold W", "frames 1", "anim Movement Jump TakeOff", "event AnimEvent_ApplyJumpForce", "frames 1");
+        Assert.Equal(7.00f, Run.Player.GetComponent<OnFoot_M1_GroundCheckAndGravity>().gravitationalVelocity.y, 2);
+
+        // Running on through the jump and off the platform keeps the run speed as the target, so it rolls.
+        run = Level1();
+        run.Do("hold W", "frames 30");
+        run.Press("Space", "W");
+        run.Do("hold W");
+        UntilOnTheFloor(run);
+        Assert.Equal("6.00", run.Value("target"));
+        Assert.Equal("True", run.Print("animator.Perform Roll Landing"));
+    }
+
+    [Fact]
     public void RunningOffTheEdgeFallsThenRollsAndLandingBlocksMovementUntilTheEvent()
     {
         Run run = Level1();
