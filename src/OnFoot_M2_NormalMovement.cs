@@ -261,32 +261,32 @@ public class OnFoot_M2_NormalMovement : MonoBehaviour
                 // sprint rate until the speed falls under runSpeed, then uses the run rate.
                 if (currentSpeed <= crouchSpeed && input_IsCrouching)
                 {
-                    currentSpeed = Mathf.Lerp(currentSpeed, targetSpeed, GetModifiedSmoothTime(isGrounded, CrouchToIdleSpeedSmoothTime) * Time.deltaTime);
+                    currentSpeed = Mathf.Lerp(currentSpeed, targetSpeed, GetModifiedSmoothRate(isGrounded, CrouchToIdleSpeedSmoothTime) * Time.deltaTime);
                 } 
                 else if (currentSpeed <= walkSpeed)
                 {
-                    currentSpeed = Mathf.Lerp(currentSpeed, targetSpeed, GetModifiedSmoothTime(isGrounded, WalkToIdleSpeedSmoothTime) * Time.deltaTime);
+                    currentSpeed = Mathf.Lerp(currentSpeed, targetSpeed, GetModifiedSmoothRate(isGrounded, WalkToIdleSpeedSmoothTime) * Time.deltaTime);
 
                 }
                 else if (currentSpeed <= runSpeed)
                 {
-                    currentSpeed = Mathf.Lerp(currentSpeed, targetSpeed, GetModifiedSmoothTime(isGrounded, RunToIdleSpeedSmoothTime) * Time.deltaTime);
+                    currentSpeed = Mathf.Lerp(currentSpeed, targetSpeed, GetModifiedSmoothRate(isGrounded, RunToIdleSpeedSmoothTime) * Time.deltaTime);
                 }
                 else if (currentSpeed <= sprintSpeed)
                 {
-                    currentSpeed = Mathf.Lerp(currentSpeed, targetSpeed, GetModifiedSmoothTime(isGrounded, SprintToIdleSpeedSmoothTime) * Time.deltaTime);
+                    currentSpeed = Mathf.Lerp(currentSpeed, targetSpeed, GetModifiedSmoothRate(isGrounded, SprintToIdleSpeedSmoothTime) * Time.deltaTime);
                 }
 
             }
             // This If Statement Updates the current Crouch Speed With a Lerp Function when the player is Crouching and Trying to Move.
             else if (input_IsCrouching && currentSpeed < crouchSpeed - 0.1f)
             {
-                currentSpeed = Mathf.Lerp(currentSpeed, crouchSpeed, GetModifiedSmoothTime(isGrounded, idleToCrouchSpeedSmoothTime) * Time.deltaTime);
+                currentSpeed = Mathf.Lerp(currentSpeed, crouchSpeed, GetModifiedSmoothRate(isGrounded, idleToCrouchSpeedSmoothTime) * Time.deltaTime);
             }
             // This If Statement Updates the current Walk/Run Speed With a Lerp Function when the player is Walking and Trying to Run.
             else if (currentSpeed < walkSpeed - 0.1f)
             {
-                currentSpeed = Mathf.Lerp(currentSpeed, walkSpeed, GetModifiedSmoothTime(isGrounded, idleToWalkSpeedSmoothTime) * Time.deltaTime);
+                currentSpeed = Mathf.Lerp(currentSpeed, walkSpeed, GetModifiedSmoothRate(isGrounded, idleToWalkSpeedSmoothTime) * Time.deltaTime);
 
             }
             // This If Statement Updates the Current Speed With a SmoothStep Function when the player is Walking or Running or Sprinting and Trying to change speed.
@@ -294,7 +294,7 @@ public class OnFoot_M2_NormalMovement : MonoBehaviour
             {
                 // SmoothStep with t = 5 * 0.016 ≈ 0.08 moves only about 2% of the gap per frame,
                 // because its eased curve is very flat near 0.
-                currentSpeed = Mathf.SmoothStep(currentSpeed, targetSpeed, GetModifiedSmoothTime(isGrounded, movementSpeedSmoothTime) * Time.deltaTime);
+                currentSpeed = Mathf.SmoothStep(currentSpeed, targetSpeed, GetModifiedSmoothRate(isGrounded, movementSpeedSmoothTime) * Time.deltaTime);
 
             }
             // Make sure the Crouch Speed doesn't exceed the Allowed Crouch Speed, if the Player Wants to Crouch either before or while moving.
@@ -302,7 +302,7 @@ public class OnFoot_M2_NormalMovement : MonoBehaviour
             {
                 // This runs after any acceleration branch, so a crouch started at run speed is
                 // pulled down toward crouchSpeed instead of being cut off at once.
-                currentSpeed = Mathf.Lerp(currentSpeed, crouchSpeed, GetModifiedSmoothTime(isGrounded, HigherSpeedToCrouchSpeedSmoothTime) * Time.deltaTime);
+                currentSpeed = Mathf.Lerp(currentSpeed, crouchSpeed, GetModifiedSmoothRate(isGrounded, HigherSpeedToCrouchSpeedSmoothTime) * Time.deltaTime);
 
             }
         }
@@ -430,17 +430,27 @@ public class OnFoot_M2_NormalMovement : MonoBehaviour
         }
 
 
-        // A zero percent would divide by zero; MaxValue multiplied by deltaTime in the Lerp
-        // callers gives t ≥ 1, which Lerp clamps.
+        // A zero percent would divide by zero; MaxValue as the SmoothDampAngle time means no
+        // turning in the air.
         if (airControlPercent == 0)
         {
             return float.MaxValue;
         }
         
-        // Example: 0.2 / 0.2 = 1 s of SmoothDamp time in the air. In the Lerp callers, though, the
-        // smooth time is a rate, so dividing by the percent makes air changes faster, for example
-        // 8 / 0.2 = 40.
+        // Example: 0.2 / 0.2 = 1 s of SmoothDamp time in the air.
         return smoothTime / airControlPercent;
+    }
+
+    // The Lerp and SmoothStep callers pass a rate, not a time, so air control scales it down
+    // instead, for example 8 * 0.2 = 1.6.
+    private float GetModifiedSmoothRate(bool isGrounded, float smoothRate)
+    {
+        if (isGrounded)
+        {
+            return smoothRate;
+        }
+
+        return smoothRate * airControlPercent;
     }
 
 

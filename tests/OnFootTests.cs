@@ -103,10 +103,13 @@ public class OnFootTests
         Assert.Equal("True", run.Value("grounded"));
         Assert.Equal(4.85f, standing.y, 2);
 
-        run.Do("hold W", "frames 90", "hold");
+        run.Do("hold W", "frames 80", "hold");
         Assert.Equal("False", run.Value("grounded", "frames 1"));
         Assert.Equal("FALLING", run.Value("onFoot"));
-        Assert.True(run.Pos("frames 60").y < 0);
+        // With the keys let go in the air, limited air control keeps most of the speed.
+        float released = Speed(run);
+        Assert.True(Speed(run, "frames 10") > 0.9f * released);
+        Assert.True(run.Pos("frames 50").y < 0);
         Assert.Equal("True", run.Value("grounded"));
     }
 
