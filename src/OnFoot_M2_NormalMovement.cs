@@ -361,14 +361,13 @@ public class OnFoot_M2_NormalMovement : MonoBehaviour
             // Detect for any objects above the player;
             Vector3 rayOrigin = new Vector3(transform.position.x, transform.position.y + 0.9f, transform.position.z);
             Vector3 rayDirection = transform.up;
-            // The ray is cast 0.25 forward from a point 0.9 above the feet, with no length limit,
-            // so any collider anywhere straight above blocks standing.
-            cannotStandUpFromCrouching = Physics.Raycast(rayOrigin + transform.forward * 0.25f, rayDirection); 
+            // The ray is cast 0.25 forward from a point 0.9 above the feet and reaches 1 unit, a
+            // little above the standing collider's top, so only a collider that close blocks standing.
+            cannotStandUpFromCrouching = Physics.Raycast(rayOrigin + transform.forward * 0.25f, rayDirection, 1f); 
 
             if (drawRoofDetectionRaysWhileCrouching)
             {
-                // DrawRay draws a line only as long as the direction vector, here 1 unit, while
-                // the cast itself has no length limit.
+                // DrawRay draws a line as long as the direction vector, 1 unit, as the cast reaches.
                 Debug.DrawRay(rayOrigin + transform.forward * 0.25f, rayDirection, Color.cyan); 
             }
 

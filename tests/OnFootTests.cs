@@ -93,6 +93,16 @@ public class OnFootTests
         Assert.InRange(run.Pos().z, 4.3f, 4.9f);
         run.Press("C");
         Assert.Equal("IDLE", run.Value("onFoot", "frames 2"));
+
+        // A ceiling far above leaves room to stand up.
+        run = Level1();
+        var ceiling = new GameObject("HighCeiling");
+        ceiling.transform.position = new Vector3(0, 12, 0);
+        ceiling.AddComponent<BoxCollider>().size = new Vector3(10, 1, 10);
+        run.Press("C");
+        Assert.Equal("CROUCHING_IDLE", run.Value("onFoot", "frames 2"));
+        run.Press("C");
+        Assert.Equal("IDLE", run.Value("onFoot", "frames 2"));
     }
 
     [Fact]

@@ -80,8 +80,8 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
 
-        public static bool Raycast(Vector3 origin, Vector3 direction) =>
-            Cast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers, out _);
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) =>
+            Cast(origin, direction, maxDistance, DefaultRaycastLayers, out _);
 
         public static bool Raycast(Ray ray, float maxDistance, int layerMask) =>
             Cast(ray.origin, ray.direction, maxDistance, layerMask, out _);
