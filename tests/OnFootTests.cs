@@ -245,6 +245,8 @@ public class OnFootTests
         float[] onPlatform = Feet(run.Value("feetIK", "frames 60", "print"));
         // The bones stand at 5.05; the IK goals are lifted toward the ground that the feet's rays hit.
         Assert.True(onPlatform[0] > 5.1f && onPlatform[1] > 5.1f);
+        // On flat ground the feet take the character's own rotation.
+        Assert.Equal(1, Run.Player.GetComponent<Animator>().GetIKRotation(AvatarIKGoal.LeftFoot).w, 3);
         run.Do("hold W", "frames 90", "hold", "frames 120");
         float[] onFloor = Feet(run.Print("feetIK"));
         Assert.InRange(onPlatform[0] - onFloor[0], 4.7f, 5.3f);

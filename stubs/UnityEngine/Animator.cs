@@ -70,6 +70,7 @@ namespace UnityEngine
 
         public Vector3 GetIKPosition(AvatarIKGoal goal) => ikPositions.TryGetValue(goal, out Vector3 p) ? p : transform.position;
         public void SetIKPosition(AvatarIKGoal goal, Vector3 position) => ikPositions[goal] = position;
+        public Quaternion GetIKRotation(AvatarIKGoal goal) => ikRotations.TryGetValue(goal, out Quaternion r) ? r : transform.rotation;
         public void SetIKRotation(AvatarIKGoal goal, Quaternion rotation) => ikRotations[goal] = rotation;
         public void SetIKPositionWeight(AvatarIKGoal goal, float weight) => ikPositionWeights[goal] = weight;
         public void SetIKRotationWeight(AvatarIKGoal goal, float weight) => ikRotationWeights[goal] = weight;
