@@ -3,12 +3,11 @@ using UnityEngine;
 public class IsAnimatorPlayingAnimation
 {
     /// <summary>
-    /// Compares the state length in seconds with normalizedTime, which counts loops and not
-    /// seconds; only layer 0 is read.
+    /// True until normalizedTime, which counts loops, reaches 1; only layer 0 is read.
     /// </summary>
     public static bool IsAnimatorPlayingAnyAnimation(Animator anim)
     {
-        if (anim.GetCurrentAnimatorStateInfo(0).length > anim.GetCurrentAnimatorStateInfo(0).normalizedTime)
+        if (anim.GetCurrentAnimatorStateInfo(0).normalizedTime < 1)
         {
             return true;
         }

@@ -192,13 +192,12 @@ public class OnFoot_M1_GroundCheckAndGravity : MonoBehaviour
             // This gives the slope in degrees, where 0 is flat ground.
             groundAngle = 180 - Vector3.Angle(hit.normal, Vector3.down);
 
-            // At 10 degrees the scale factor is 0.5, at 20 degrees it is 1, and at 30 degrees the
-            // foot ray becomes 0.6. Slopes between 10 and 20 degrees therefore shorten the rays
-            // below their base length.
+            // At 10 degrees the scale factor is 1, at 20 degrees it is 2, and at 30 degrees the
+            // foot ray becomes 1.2, so the rays never drop below their base length.
             if (groundAngle >= 10)
             {
-                footRayToGroundCheckDistance = groundAngle / 20 * original_footRayToGroundCheckDistance;
-                middleRayToGroundCheckDistance = groundAngle / 20 * original_middleRayToGroundCheckDistance;
+                footRayToGroundCheckDistance = groundAngle / 10 * original_footRayToGroundCheckDistance;
+                middleRayToGroundCheckDistance = groundAngle / 10 * original_middleRayToGroundCheckDistance;
             }
 
             else
