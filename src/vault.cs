@@ -16,17 +16,18 @@ public class vault : MonoBehaviour
     bool obstacleForward;
     bool groundForward;
     bool grounded;
-    bool currentStateIsVaulting = true, currentStateIsRunning;
-    LayerMask groundLayers;
+    bool currentStateIsVaulting, currentStateIsRunning;
+    public LayerMask groundLayers;
 
     /// <summary>
-    /// While vaulting, the checks are skipped. currentStateIsVaulting starts true and is never
-    /// cleared here, so this returns every step as written.
+    /// While vaulting, the checks are skipped. Grounding is read from the on-foot ground check.
     /// </summary>
     void FixedUpdate()
     {
         if (currentStateIsVaulting)
             return;
+
+        grounded = GetComponent<OnFoot_M1_GroundCheckAndGravity>().isGrounded;
 
         obstacleForward = false;
         groundForward = false;
@@ -64,22 +65,19 @@ public class vault : MonoBehaviour
         distance = currentStateIsVaulting ? distance + 0.5f : distance;
         int hitCounter = 0;
 
-        // Three parallel rays at -0.3, 0 and +0.3 along transform.right. isHit ends up as the
-        // result of the last (right) ray only, and hitCounter counts all hits.
+        // Three parallel rays at -0.3, 0 and +0.3 along transform.right. isHit is true when any
+        // of them hits, hit keeps the last ray that hit, and hitCounter counts all hits.
         for (int left = -1; left < 2; ++left)
         {
             // right, center, left bottom horizontal ray
             Vector3 o = origin + transform.right * (left * 0.3f);
             Debug.DrawRay(o, direction * distance, Color.green);
 
-            if (Physics.Raycast(o, direction, out hit, distance, (int)groundLayers))
+            if (Physics.Raycast(o, direction, out RaycastHit rayHit, distance, (int)groundLayers))
             {
+                hit = rayHit;
                 isHit = true;
                 hitCounter++;
-            }
-            else
-            {
-                isHit = false;
             }
         }
         if (obstacleForward)
