@@ -190,35 +190,33 @@ public class Action_M2_WeaponSwitching : MonoBehaviour
         }
 
 
-        characterAnimator.SetBool("Switching Weapon", true);
+        characterAnimator.SetBool(AnimatorParameterNames.switchingWeapon, true);
 
         //Disabling the weapon hold layers before playing switch weapon animation
-        characterAnimator.SetLayerWeight(5, 0);
-        characterAnimator.SetLayerWeight(6, 0);
+        characterAnimator.SetLayerWeight(AnimatorLayerNames.singleHandedWeaponHoldingLayerIndex, 0);
+        characterAnimator.SetLayerWeight(AnimatorLayerNames.doubleHandedWeaponHoldingLayerIndex, 0);
 
         //The secondary weapon is switched with the back hand layer
         if (currentlySelectedWeaponIndex == secondaryWeaponIndex || previouslySelectedWeaponIndex == secondaryWeaponIndex)
         {
-            characterAnimator.SetLayerWeight(4, 1);//M2 Weapon Switching Layer - Back hand
+            characterAnimator.SetLayerWeight(AnimatorLayerNames.doubleHandedWeaponSwitchingLayerIndex, 1);//M2 Weapon Switching Layer - Back hand
         }
 
         else
         {
-            characterAnimator.SetLayerWeight(3, 1);//M2 Weapon Switching Layer
+            characterAnimator.SetLayerWeight(AnimatorLayerNames.singleHandedWeaponSwitchingLayerIndex, 1);//M2 Weapon Switching Layer
         }
 
-        characterAnimator.SetBool("Is Holding No Weapon", isHoldingNoWeapon);
-        characterAnimator.SetBool("Is Holding Primary Weapon", isHoldingPrimaryWeapon);
-        characterAnimator.SetBool("Is Holding Secondary Weapon", isHoldingSecondaryWeapon);
-        // These parameter names contain a double space and must match the animator controller
-        // exactly.
-        characterAnimator.SetBool("Is Holding Explosive  Weapon", isHoldingExplosiveWeapon);
+        characterAnimator.SetBool(AnimatorParameterNames.isHoldingNoWeapon, isHoldingNoWeapon);
+        characterAnimator.SetBool(AnimatorParameterNames.isHoldingPrimaryWeapon, isHoldingPrimaryWeapon);
+        characterAnimator.SetBool(AnimatorParameterNames.isHoldingSecondaryWeapon, isHoldingSecondaryWeapon);
+        characterAnimator.SetBool(AnimatorParameterNames.isHoldingExplosiveWeapon, isHoldingExplosiveWeapon);
 
 
-        characterAnimator.SetBool("Was Holding No Weapon", wasHoldingNoWeapon);
-        characterAnimator.SetBool("Was Holding Primary Weapon", wasHoldingPrimaryWeapon);
-        characterAnimator.SetBool("Was Holding Secondary Weapon", wasHoldingSecondaryWeapon);
-        characterAnimator.SetBool("Was Holding Explosive  Weapon", wasHoldingExplosiveWeapon);
+        characterAnimator.SetBool(AnimatorParameterNames.wasHoldingNoWeapon, wasHoldingNoWeapon);
+        characterAnimator.SetBool(AnimatorParameterNames.wasHoldingPrimaryWeapon, wasHoldingPrimaryWeapon);
+        characterAnimator.SetBool(AnimatorParameterNames.wasHoldingSecondaryWeapon, wasHoldingSecondaryWeapon);
+        characterAnimator.SetBool(AnimatorParameterNames.wasHoldingExplosiveWeapon, wasHoldingExplosiveWeapon);
     }
 
 
@@ -230,19 +228,19 @@ public class Action_M2_WeaponSwitching : MonoBehaviour
     {
         if(isHoldingPrimaryWeapon ||  isHoldingExplosiveWeapon)
         {
-            characterAnimator.SetLayerWeight(5, 1);//M2 Weapon Switching Layer - Weapon_Hold_Primary
-            characterAnimator.SetLayerWeight(6, 0);
+            characterAnimator.SetLayerWeight(AnimatorLayerNames.singleHandedWeaponHoldingLayerIndex, 1);//M2 Weapon Switching Layer - Weapon_Hold_Primary
+            characterAnimator.SetLayerWeight(AnimatorLayerNames.doubleHandedWeaponHoldingLayerIndex, 0);
         }
 
         else if(isHoldingSecondaryWeapon)
         {
-            characterAnimator.SetLayerWeight(6, 1);//M2 Weapon Switching Layer - Weapon_Hold_Secondary
-            characterAnimator.SetLayerWeight(5, 0);
+            characterAnimator.SetLayerWeight(AnimatorLayerNames.doubleHandedWeaponHoldingLayerIndex, 1);//M2 Weapon Switching Layer - Weapon_Hold_Secondary
+            characterAnimator.SetLayerWeight(AnimatorLayerNames.singleHandedWeaponHoldingLayerIndex, 0);
         }
 
-        characterAnimator.SetLayerWeight(3, 0);
-        characterAnimator.SetLayerWeight(4, 0);
-        characterAnimator.SetBool("Switching Weapon", false);
+        characterAnimator.SetLayerWeight(AnimatorLayerNames.singleHandedWeaponSwitchingLayerIndex, 0);
+        characterAnimator.SetLayerWeight(AnimatorLayerNames.doubleHandedWeaponSwitchingLayerIndex, 0);
+        characterAnimator.SetBool(AnimatorParameterNames.switchingWeapon, false);
         isSwitchingWeapon = false;
     }
 

@@ -3,11 +3,11 @@ using UnityEngine;
 public class IsAnimatorPlayingAnimation
 {
     /// <summary>
-    /// True until normalizedTime, which counts loops, reaches 1; only layer 0 is read.
+    /// True until normalizedTime, which counts loops, reaches 1; only the base layer is read.
     /// </summary>
     public static bool IsAnimatorPlayingAnyAnimation(Animator anim)
     {
-        if (anim.GetCurrentAnimatorStateInfo(0).normalizedTime < 1)
+        if (anim.GetCurrentAnimatorStateInfo(AnimatorLayerNames.baseLayerIndex).normalizedTime < 1)
         {
             return true;
         }
@@ -19,7 +19,7 @@ public class IsAnimatorPlayingAnimation
     {
         if (IsAnimatorPlayingAnyAnimation(anim))
         {
-            if (anim.GetCurrentAnimatorStateInfo(0).IsName(animationName))
+            if (anim.GetCurrentAnimatorStateInfo(AnimatorLayerNames.baseLayerIndex).IsName(animationName))
             {
                 return true;
             }
@@ -30,7 +30,7 @@ public class IsAnimatorPlayingAnimation
 
     public static bool IsThisCurrentActiveAnimation(Animator anim, string animationName)
     {
-        if (anim.GetCurrentAnimatorStateInfo(0).IsName(animationName))
+        if (anim.GetCurrentAnimatorStateInfo(AnimatorLayerNames.baseLayerIndex).IsName(animationName))
         {
             return true;
         }
@@ -39,11 +39,12 @@ public class IsAnimatorPlayingAnimation
     }
 
     /// <summary>
-    /// Builds the "From -&gt; To" transition name that Unity uses for transition info on layer 0.
+    /// Builds the "From -&gt; To" transition name that Unity uses for transition info on the base
+    /// layer.
     /// </summary>
     public static bool IsAnimatorTransitioningFromThisStateToThatState(Animator anim, string fromAnimationName, string toAnimationName)
     {
-        if (anim.GetAnimatorTransitionInfo(0).IsName(fromAnimationName + " -> " + toAnimationName))
+        if (anim.GetAnimatorTransitionInfo(AnimatorLayerNames.baseLayerIndex).IsName(fromAnimationName + " -> " + toAnimationName))
         {
             return true;
         }

@@ -106,7 +106,7 @@ public class OnFoot_M1_GroundCheckAndGravity : MonoBehaviour
         }
 
 
-        characterAnimator.SetBool("isGrounded", isGrounded);
+        characterAnimator.SetBool(AnimatorParameterNames.isGrounded, isGrounded);
 
 
         //For in Sceneview debugging

@@ -316,21 +316,21 @@ public class OnFoot_M2_NormalMovement : MonoBehaviour
         characterController.Move(characterTransform.forward * currentSpeed * Time.deltaTime);
 
         // Communicating the Correct Values to the Animator so it can update the correct animations.
-        characterAnimator.SetFloat("Movement Speed", currentSpeed);
+        characterAnimator.SetFloat(AnimatorParameterNames.movementSpeed, currentSpeed);
         // The cast to int truncates, so a stick-scaled speed of 4.5 reaches the animator as 4.
-        characterAnimator.SetInteger("Target Speed", (int)targetSpeed);
-        characterAnimator.SetInteger("Previous Target Speed", (int)previousTargetSpeed);
-        characterAnimator.SetBool("isCrouching", input_IsCrouching);
+        characterAnimator.SetInteger(AnimatorParameterNames.targetSpeed, (int)targetSpeed);
+        characterAnimator.SetInteger(AnimatorParameterNames.previousTargetSpeed, (int)previousTargetSpeed);
+        characterAnimator.SetBool(AnimatorParameterNames.isCrouching, input_IsCrouching);
 
         // Update the Blending Tree Speed value to be equal to RunSpeed when the Current Speed is equal or greater than RunSpeed
         //    - so as to avoid Blending Between stuttered Jog Animations as the Player Accelerates (speeds above Run).
         if (currentSpeed > runSpeed)
         {
-            characterAnimator.SetFloat("Vertical Strafing", runSpeed);
+            characterAnimator.SetFloat(AnimatorParameterNames.verticalStrafing, runSpeed);
         }
         else
         {
-            characterAnimator.SetFloat("Vertical Strafing", currentSpeed);
+            characterAnimator.SetFloat(AnimatorParameterNames.verticalStrafing, currentSpeed);
         }
     }
 
@@ -408,9 +408,9 @@ public class OnFoot_M2_NormalMovement : MonoBehaviour
         // Blocks turning and input for the whole stop animation, including the blends into it and
         // back out of it.
         if (
-               IsAnimatorPlayingAnimation.IsAnimatorPlayingThisAnimation(characterAnimator, "Sprint To Stop")
-            || IsAnimatorPlayingAnimation.IsAnimatorTransitioningFromThisStateToThatState(characterAnimator, "Movement Blend Tree", "Sprint To Stop")
-            || IsAnimatorPlayingAnimation.IsAnimatorTransitioningFromThisStateToThatState(characterAnimator, "Sprint To Stop", "Movement Blend Tree")
+               IsAnimatorPlayingAnimation.IsAnimatorPlayingThisAnimation(characterAnimator, AnimationClipNames.sprintToStop)
+            || IsAnimatorPlayingAnimation.IsAnimatorTransitioningFromThisStateToThatState(characterAnimator, AnimationClipNames.movementBlendTree, AnimationClipNames.sprintToStop)
+            || IsAnimatorPlayingAnimation.IsAnimatorTransitioningFromThisStateToThatState(characterAnimator, AnimationClipNames.sprintToStop, AnimationClipNames.movementBlendTree)
             )
         {
             return true;

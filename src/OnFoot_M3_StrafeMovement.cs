@@ -88,14 +88,14 @@ public class OnFoot_M3_StrafeMovement : MonoBehaviour
                     // Smoothing starts from the animator's current value, not from
                     // currentHorSpeed, so anything else that writes this parameter also moves the
                     // start point.
-                    currentHorSpeed = Mathf.Lerp(characterAnimator.GetFloat("Horizontal Strafing"), targetSpeed * input_HorizontalFoot, WalkToIdleSpeedSmoothTime * Time.deltaTime);
+                    currentHorSpeed = Mathf.Lerp(characterAnimator.GetFloat(AnimatorParameterNames.horizontalStrafing), targetSpeed * input_HorizontalFoot, WalkToIdleSpeedSmoothTime * Time.deltaTime);
                 }
                 // When Running
                 else if (currentHorSpeed <= strafeRunSpeed)
                 {
                     // A speed past strafeRunSpeed falls in no band and stays where it is; with
                     // targetSpeed at 6 this is never reached.
-                    currentHorSpeed = Mathf.Lerp(characterAnimator.GetFloat("Horizontal Strafing"), targetSpeed * input_HorizontalFoot, RunToIdleSpeedSmoothTime * Time.deltaTime);
+                    currentHorSpeed = Mathf.Lerp(characterAnimator.GetFloat(AnimatorParameterNames.horizontalStrafing), targetSpeed * input_HorizontalFoot, RunToIdleSpeedSmoothTime * Time.deltaTime);
                 }
             } 
             // When there was Left Hor. Input, but now there is no input
@@ -104,12 +104,12 @@ public class OnFoot_M3_StrafeMovement : MonoBehaviour
                 // When Walking
                 if (currentHorSpeed >= -strafeWalkSpeed)
                 {
-                    currentHorSpeed = Mathf.Lerp(characterAnimator.GetFloat("Horizontal Strafing"), targetSpeed * input_HorizontalFoot, WalkToIdleSpeedSmoothTime * Time.deltaTime);
+                    currentHorSpeed = Mathf.Lerp(characterAnimator.GetFloat(AnimatorParameterNames.horizontalStrafing), targetSpeed * input_HorizontalFoot, WalkToIdleSpeedSmoothTime * Time.deltaTime);
                 }
                 // When Running
                 else if (currentHorSpeed >= -strafeRunSpeed)
                 {
-                    currentHorSpeed = Mathf.Lerp(characterAnimator.GetFloat("Horizontal Strafing"), targetSpeed * input_HorizontalFoot, RunToIdleSpeedSmoothTime * Time.deltaTime);
+                    currentHorSpeed = Mathf.Lerp(characterAnimator.GetFloat(AnimatorParameterNames.horizontalStrafing), targetSpeed * input_HorizontalFoot, RunToIdleSpeedSmoothTime * Time.deltaTime);
                 }
             }
         }
@@ -121,11 +121,11 @@ public class OnFoot_M3_StrafeMovement : MonoBehaviour
             {
                 // Below walk speed a plain Lerp is used; at walk speed and above, SmoothStep eases
                 // the rest of the way to the run speed.
-                currentHorSpeed = Mathf.Lerp(characterAnimator.GetFloat("Horizontal Strafing"), targetSpeed * input_HorizontalFoot, idleToWalkSpeedSmoothTime * Time.deltaTime);
+                currentHorSpeed = Mathf.Lerp(characterAnimator.GetFloat(AnimatorParameterNames.horizontalStrafing), targetSpeed * input_HorizontalFoot, idleToWalkSpeedSmoothTime * Time.deltaTime);
             }
             else if (currentHorSpeed >= strafeWalkSpeed)
             {
-                currentHorSpeed = Mathf.SmoothStep(characterAnimator.GetFloat("Horizontal Strafing"), targetSpeed * input_HorizontalFoot, walkToRunSpeedSmoothTime * Time.deltaTime);
+                currentHorSpeed = Mathf.SmoothStep(characterAnimator.GetFloat(AnimatorParameterNames.horizontalStrafing), targetSpeed * input_HorizontalFoot, walkToRunSpeedSmoothTime * Time.deltaTime);
             }
         }
         // When There is Horizontal Input 
@@ -136,11 +136,11 @@ public class OnFoot_M3_StrafeMovement : MonoBehaviour
             // the negative input.
             if (currentHorSpeed > -strafeWalkSpeed)
             {
-                currentHorSpeed = Mathf.Lerp(characterAnimator.GetFloat("Horizontal Strafing"), targetSpeed * input_HorizontalFoot, idleToWalkSpeedSmoothTime * Time.deltaTime);
+                currentHorSpeed = Mathf.Lerp(characterAnimator.GetFloat(AnimatorParameterNames.horizontalStrafing), targetSpeed * input_HorizontalFoot, idleToWalkSpeedSmoothTime * Time.deltaTime);
             }
             else if (currentHorSpeed <= -strafeWalkSpeed)
             {
-                currentHorSpeed = Mathf.SmoothStep(characterAnimator.GetFloat("Horizontal Strafing"), targetSpeed * input_HorizontalFoot, walkToRunSpeedSmoothTime * Time.deltaTime);
+                currentHorSpeed = Mathf.SmoothStep(characterAnimator.GetFloat(AnimatorParameterNames.horizontalStrafing), targetSpeed * input_HorizontalFoot, walkToRunSpeedSmoothTime * Time.deltaTime);
             }
         }
 
@@ -157,12 +157,12 @@ public class OnFoot_M3_StrafeMovement : MonoBehaviour
                 {
                     // The vertical axis shares the animator parameter that normal movement also
                     // writes, so switching modes continues from whatever value was left there.
-                    currentVerSpeed = Mathf.Lerp(characterAnimator.GetFloat("Vertical Strafing"), targetSpeed * input_VerticalFoot, WalkToIdleSpeedSmoothTime * Time.deltaTime);
+                    currentVerSpeed = Mathf.Lerp(characterAnimator.GetFloat(AnimatorParameterNames.verticalStrafing), targetSpeed * input_VerticalFoot, WalkToIdleSpeedSmoothTime * Time.deltaTime);
                 }
                 // When Running
                 else if (currentVerSpeed <= strafeRunSpeed)
                 {
-                    currentVerSpeed = Mathf.Lerp(characterAnimator.GetFloat("Vertical Strafing"), targetSpeed * input_VerticalFoot, RunToIdleSpeedSmoothTime * Time.deltaTime);
+                    currentVerSpeed = Mathf.Lerp(characterAnimator.GetFloat(AnimatorParameterNames.verticalStrafing), targetSpeed * input_VerticalFoot, RunToIdleSpeedSmoothTime * Time.deltaTime);
                 }
             }
             // When there was Back Ver. Input, but now there is no input
@@ -171,12 +171,12 @@ public class OnFoot_M3_StrafeMovement : MonoBehaviour
                 // When Walking
                 if (currentVerSpeed >= -strafeWalkSpeed)
                 {
-                    currentVerSpeed = Mathf.Lerp(characterAnimator.GetFloat("Vertical Strafing"), targetSpeed * input_VerticalFoot, WalkToIdleSpeedSmoothTime * Time.deltaTime);
+                    currentVerSpeed = Mathf.Lerp(characterAnimator.GetFloat(AnimatorParameterNames.verticalStrafing), targetSpeed * input_VerticalFoot, WalkToIdleSpeedSmoothTime * Time.deltaTime);
                 }
                 // When Running
                 else if (currentVerSpeed >= -strafeRunSpeed)
                 {
-                    currentVerSpeed = Mathf.Lerp(characterAnimator.GetFloat("Vertical Strafing"), targetSpeed * input_VerticalFoot, RunToIdleSpeedSmoothTime * Time.deltaTime);
+                    currentVerSpeed = Mathf.Lerp(characterAnimator.GetFloat(AnimatorParameterNames.verticalStrafing), targetSpeed * input_VerticalFoot, RunToIdleSpeedSmoothTime * Time.deltaTime);
                 }
             }
         }
@@ -186,11 +186,11 @@ public class OnFoot_M3_StrafeMovement : MonoBehaviour
         {
             if (currentVerSpeed < strafeWalkSpeed)
             {
-                currentVerSpeed = Mathf.Lerp(characterAnimator.GetFloat("Vertical Strafing"), targetSpeed * input_VerticalFoot, idleToWalkSpeedSmoothTime * Time.deltaTime);
+                currentVerSpeed = Mathf.Lerp(characterAnimator.GetFloat(AnimatorParameterNames.verticalStrafing), targetSpeed * input_VerticalFoot, idleToWalkSpeedSmoothTime * Time.deltaTime);
             }
             else if (currentVerSpeed >= strafeWalkSpeed)
             {
-                currentVerSpeed = Mathf.SmoothStep(characterAnimator.GetFloat("Vertical Strafing"), targetSpeed * input_VerticalFoot, walkToRunSpeedSmoothTime * Time.deltaTime);
+                currentVerSpeed = Mathf.SmoothStep(characterAnimator.GetFloat(AnimatorParameterNames.verticalStrafing), targetSpeed * input_VerticalFoot, walkToRunSpeedSmoothTime * Time.deltaTime);
             }
 
         }
@@ -200,11 +200,11 @@ public class OnFoot_M3_StrafeMovement : MonoBehaviour
         {
             if (currentVerSpeed > -strafeWalkSpeed)
             {
-                currentVerSpeed = Mathf.Lerp(characterAnimator.GetFloat("Vertical Strafing"), targetSpeed * input_VerticalFoot, idleToWalkSpeedSmoothTime * Time.deltaTime);
+                currentVerSpeed = Mathf.Lerp(characterAnimator.GetFloat(AnimatorParameterNames.verticalStrafing), targetSpeed * input_VerticalFoot, idleToWalkSpeedSmoothTime * Time.deltaTime);
             }
             else if (currentVerSpeed <= -strafeWalkSpeed)
             {
-                currentVerSpeed = Mathf.SmoothStep(characterAnimator.GetFloat("Vertical Strafing"), targetSpeed * input_VerticalFoot, walkToRunSpeedSmoothTime * Time.deltaTime);
+                currentVerSpeed = Mathf.SmoothStep(characterAnimator.GetFloat(AnimatorParameterNames.verticalStrafing), targetSpeed * input_VerticalFoot, walkToRunSpeedSmoothTime * Time.deltaTime);
             }
         }
 
@@ -236,8 +236,8 @@ public class OnFoot_M3_StrafeMovement : MonoBehaviour
         characterController.Move(movementVelocity * Time.deltaTime);
 
         //// Changing the Horizontal and Vertical Strafing Animations
-        characterAnimator.SetFloat("Horizontal Strafing", currentHorSpeed);
-        characterAnimator.SetFloat("Vertical Strafing", currentVerSpeed);
+        characterAnimator.SetFloat(AnimatorParameterNames.horizontalStrafing, currentHorSpeed);
+        characterAnimator.SetFloat(AnimatorParameterNames.verticalStrafing, currentVerSpeed);
 
     }
 
@@ -261,11 +261,11 @@ public class OnFoot_M3_StrafeMovement : MonoBehaviour
         else
         {
             // Resetting The Animator
-            characterAnimator.SetFloat("Movement Speed", Mathf.Abs(currentVerSpeed));
-            characterAnimator.SetInteger("Target Speed", targetSpeed);
-            characterAnimator.SetInteger("Previous Target Speed", 0);
+            characterAnimator.SetFloat(AnimatorParameterNames.movementSpeed, Mathf.Abs(currentVerSpeed));
+            characterAnimator.SetInteger(AnimatorParameterNames.targetSpeed, targetSpeed);
+            characterAnimator.SetInteger(AnimatorParameterNames.previousTargetSpeed, 0);
 
-            characterAnimator.SetFloat("Horizontal Strafing", 0);
+            characterAnimator.SetFloat(AnimatorParameterNames.horizontalStrafing, 0);
 
             DisableStrafingAnimationLayer(characterAnimator);
         }
@@ -274,20 +274,21 @@ public class OnFoot_M3_StrafeMovement : MonoBehaviour
 
     private void EnableStrafingAnimationLayer(Animator characterAnimator)
     {
-        // Only layer 1 is checked, but layers 1 and 2 are changed together.
-        if (characterAnimator.GetLayerWeight(1) != 1)
+        // Only the strafing layer is checked, but the strafing and aiming layers are changed
+        // together.
+        if (characterAnimator.GetLayerWeight(AnimatorLayerNames.strafingLayerIndex) != 1)
         {
-            AnimatorLayerNames.UpdateLayerWeightSmoothly(characterAnimator, 1, 1f, true, enableDisableStrafeAnimationSmoothTime);
-            AnimatorLayerNames.UpdateLayerWeightSmoothly(characterAnimator, 2, 1f, true, enableDisableStrafeAnimationSmoothTime);
+            AnimatorLayerNames.UpdateLayerWeightSmoothly(characterAnimator, AnimatorLayerNames.strafingLayerIndex, 1f, true, enableDisableStrafeAnimationSmoothTime);
+            AnimatorLayerNames.UpdateLayerWeightSmoothly(characterAnimator, AnimatorLayerNames.aimingLayerIndex, 1f, true, enableDisableStrafeAnimationSmoothTime);
         }
     }
 
     private void DisableStrafingAnimationLayer(Animator characterAnimator)
     {
-        if (characterAnimator.GetLayerWeight(1) != 0)
+        if (characterAnimator.GetLayerWeight(AnimatorLayerNames.strafingLayerIndex) != 0)
         {
-            AnimatorLayerNames.UpdateLayerWeightSmoothly(characterAnimator, 1, 0f, false, enableDisableStrafeAnimationSmoothTime);
-            AnimatorLayerNames.UpdateLayerWeightSmoothly(characterAnimator, 2, 0f, false, enableDisableStrafeAnimationSmoothTime);
+            AnimatorLayerNames.UpdateLayerWeightSmoothly(characterAnimator, AnimatorLayerNames.strafingLayerIndex, 0f, false, enableDisableStrafeAnimationSmoothTime);
+            AnimatorLayerNames.UpdateLayerWeightSmoothly(characterAnimator, AnimatorLayerNames.aimingLayerIndex, 0f, false, enableDisableStrafeAnimationSmoothTime);
         }
     }
 }

@@ -72,12 +72,12 @@ public class OnFoot_M4_Jump : MonoBehaviour
             isJumping = true;
 
             // Play a Movement Jump when moving at a Speed
-            if ( characterAnimator.GetFloat("Movement Speed") > 2.7f
-                || ( isStrafing && characterAnimator.GetFloat("Horizontal Strafing") > 3f ) 
-                || ( isStrafing && characterAnimator.GetFloat("Vertical Strafing") > 3f ) 
+            if ( characterAnimator.GetFloat(AnimatorParameterNames.movementSpeed) > 2.7f
+                || ( isStrafing && characterAnimator.GetFloat(AnimatorParameterNames.horizontalStrafing) > 3f ) 
+                || ( isStrafing && characterAnimator.GetFloat(AnimatorParameterNames.verticalStrafing) > 3f ) 
                 )
             {
-                characterAnimator.SetTrigger("Movement Jump");
+                characterAnimator.SetTrigger(AnimatorParameterNames.movementJump);
                 performingMovementJump = true;
             }
             // Play an In-Place Jump when Idle
@@ -87,7 +87,7 @@ public class OnFoot_M4_Jump : MonoBehaviour
                 // the JUMPING state are still set.
                 if (!isStrafing)
                 {
-                    characterAnimator.SetTrigger("inPlace Jump");
+                    characterAnimator.SetTrigger(AnimatorParameterNames.inPlaceJump);
                     performingInPlaceJump = true;
                 }
             }
@@ -145,7 +145,7 @@ public class OnFoot_M4_Jump : MonoBehaviour
         //  * Add Complete Forward Force to the Character When Performing a Movement-Jump
         //  - in such a way that the Force is Removed Gradually once the character Starts Falling, or hits the Ground
         // while maintaing the forward tangent to the Players body;
-        if (performingMovementJump && !stopAddingForwardForce && !IsAnimatorPlayingAnimation.IsThisCurrentActiveAnimation(characterAnimator, "Movement Blend Tree"))
+        if (performingMovementJump && !stopAddingForwardForce && !IsAnimatorPlayingAnimation.IsThisCurrentActiveAnimation(characterAnimator, AnimationClipNames.movementBlendTree))
         {
                 return true;
         }

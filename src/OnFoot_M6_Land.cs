@@ -108,7 +108,7 @@ public class OnFoot_M6_Land : MonoBehaviour
                                                                             ref bool isFalling, ref bool isPlayingFallAnimation)
     {
         //Resetting Jumping And Landing Variables
-        if (IsAnimatorPlayingAnimation.IsThisCurrentActiveAnimation(characterAnimator, "Movement Blend Tree") &&
+        if (IsAnimatorPlayingAnimation.IsThisCurrentActiveAnimation(characterAnimator, AnimationClipNames.movementBlendTree) &&
                         LandingAnimationTriggered == true)
         {
             //Jump Variables
@@ -130,9 +130,9 @@ public class OnFoot_M6_Land : MonoBehaviour
             HardLandingToBePerformed = false;
             // Pushes the cleared flags to the animator so the next landing starts from all three
             // bools false.
-            characterAnimator.SetBool("Perform Normal Landing", NormalLandingToBePerformed);
-            characterAnimator.SetBool("Perform Hard Landing", HardLandingToBePerformed);
-            characterAnimator.SetBool("Perform Roll Landing", RollLandingToBePerformed);
+            characterAnimator.SetBool(AnimatorParameterNames.performNormalLanding, NormalLandingToBePerformed);
+            characterAnimator.SetBool(AnimatorParameterNames.performHardLanding, HardLandingToBePerformed);
+            characterAnimator.SetBool(AnimatorParameterNames.performRollLanding, RollLandingToBePerformed);
         }
     }
 
@@ -164,9 +164,9 @@ public class OnFoot_M6_Land : MonoBehaviour
     void TriggerAnimation(Animator characterAnimator)
     {
         //Passing Value Of bools To Our Animator's Conditonal Transition
-        characterAnimator.SetBool("Perform Normal Landing", NormalLandingToBePerformed);
-        characterAnimator.SetBool("Perform Hard Landing", HardLandingToBePerformed);
-        characterAnimator.SetBool("Perform Roll Landing", RollLandingToBePerformed);
+        characterAnimator.SetBool(AnimatorParameterNames.performNormalLanding, NormalLandingToBePerformed);
+        characterAnimator.SetBool(AnimatorParameterNames.performHardLanding, HardLandingToBePerformed);
+        characterAnimator.SetBool(AnimatorParameterNames.performRollLanding, RollLandingToBePerformed);
 
         isLanding = true;
         StatesTracking.singleton.SetOnFootState(OnFootStates.LANDING);
