@@ -106,8 +106,7 @@ public class OnFoot_M2_FootIKPlacement : MonoBehaviour
             footIKPosition.y = hit.point.y + pelvisOffset;
 
             // Rotation of the ground's surface applied to the character's rotation
-            Quaternion tempRot = Quaternion.FromToRotation(Vector3.up, hit.normal) * transform.rotation;
-            footIKRotation = tempRot;
+            footIKRotation = Quaternion.FromToRotation(Vector3.up, hit.normal) * transform.rotation;
         }
         else
         {

@@ -122,7 +122,7 @@ public class OnFoot_M4_Jump : MonoBehaviour
             gravitationalVelocity.y = 0;
             // v = sqrt(2gh): height 2 gives sqrt(39.24) ≈ 6.26 upward. The y velocity is reset
             // first so downward speed already built up does not take away from the jump.
-            gravitationalVelocity.y += Mathf.Sqrt(jumpHeight * -2f * -9.81f);
+            gravitationalVelocity.y += Mathf.Sqrt(jumpHeight * -2f * OnFoot_M1_GroundCheckAndGravity.GRAVITY);
 
             applyJumpForce = false;
         }

@@ -73,7 +73,7 @@ public class vault : MonoBehaviour
             Vector3 o = origin + transform.right * (left * 0.3f);
             Debug.DrawRay(o, direction * distance, Color.green);
 
-            if (Physics.Raycast(o, direction, out RaycastHit rayHit, distance, (int)groundLayers))
+            if (Physics.Raycast(o, direction, out RaycastHit rayHit, distance, groundLayers))
             {
                 hit = rayHit;
                 isHit = true;
