@@ -82,7 +82,7 @@ public class OnFoot_M1_GroundCheckAndGravity : MonoBehaviour
         Ray rightFootRay = new Ray(rightFootTransform.position, -transform.up);
 
         // This runs before the raycasts so they use the ray lengths scaled for the current slope.
-        FindGroundAngleAndUpdateGrouchCheckDistanceAccordingly(middleRay);
+        FindGroundAngleAndUpdateGroundCheckDistanceAccordingly(middleRay);
 
         isLeftFootGrounded = Physics.Raycast(leftFootRay, footRayToGroundCheckDistance, groundCheckingLayers);
         isRightFootGrounded = Physics.Raycast(rightFootRay, footRayToGroundCheckDistance, groundCheckingLayers);
@@ -183,7 +183,7 @@ public class OnFoot_M1_GroundCheckAndGravity : MonoBehaviour
     /// Measures the slope under the middle ray and lengthens the ground check rays on steeper
     /// ground.
     /// </summary>
-    private void FindGroundAngleAndUpdateGrouchCheckDistanceAccordingly(Ray ray)
+    private void FindGroundAngleAndUpdateGroundCheckDistanceAccordingly(Ray ray)
     {
         // This probe reaches 10 units, so the angle is measured even when the shorter grounding
         // rays miss. If nothing is hit, the previous distances are kept.
