@@ -18,6 +18,12 @@ public class vault : MonoBehaviour
     bool grounded;
     bool currentStateIsVaulting, currentStateIsRunning;
     public LayerMask groundLayers;
+    OnFoot_M1_GroundCheckAndGravity groundCheck;
+
+    void Awake()
+    {
+        groundCheck = GetComponent<OnFoot_M1_GroundCheckAndGravity>();
+    }
 
     /// <summary>
     /// While vaulting, the checks are skipped. Grounding is read from the on-foot ground check.
@@ -27,7 +33,7 @@ public class vault : MonoBehaviour
         if (currentStateIsVaulting)
             return;
 
-        grounded = GetComponent<OnFoot_M1_GroundCheckAndGravity>().isGrounded;
+        grounded = groundCheck.isGrounded;
 
         obstacleForward = false;
         groundForward = false;
